@@ -3,7 +3,7 @@ using System;
 namespace Zenvitor.CommUtilities
 {
     /// <summary>
-    /// Writes one timestamped line a message to standard error.
+    /// Writes each message as one timestamped line to standard error.
     /// </summary>
     public static class Logger
     {
