@@ -57,7 +57,7 @@ namespace Zenvitor.AirPlayer
             recTimer.Stop();
             // Events fire in the order stopping, stopped, completed, all with the last session ID.
             // OutputFile must be set before this point or the events carry null.
-            onStopping(sessionID, enumRecStopType.UserStopped, OutputFile, recTime);
+            onStopping(sessionID, enumRecStopType.UserStopped, OutputFile, recTime * 1000);
             onStopped(sessionID, enumRecStopType.UserStopped, OutputFile);
 
             var mediaInfo = new MediaInfo

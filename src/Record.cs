@@ -61,9 +61,14 @@ namespace Zenvitor.AirPlayer
             }
 
             ClearBitmaps();
+            lock (mutexObj2)
+            {
+                frameQueue.Clear();
+            }
             Running = true;
             stopwatch.Start();
-            // The worker thread exits on its own within about 50 ms after Running goes false.
+            // The worker thread exits on its own within about 50 ms after Running goes false or a
+            // newer worker replaces it.
             procThd = new Thread(Proc2);
             procThd.Start();
         }
@@ -214,7 +219,7 @@ namespace Zenvitor.AirPlayer
 
         private void Proc2()
         {
-            while (Running)
+            while (Running && procThd == Thread.CurrentThread)
             {
                 var frameData = GetFrame();
                 if (frameData == null)

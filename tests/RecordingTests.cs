@@ -28,7 +28,7 @@ namespace Zenvitor.AirPlayer.Tests
             {
                 lock (events) { if (ticks.CurrentCount > 0) { events.Add("recording " + recTime); ticks.Signal(); } }
             };
-            Rec.onStoppingEventHandler onStopping = (sessionID, stopType, outputFile, recTime) => events.Add("stopping " + sessionID + " " + stopType + " " + outputFile);
+            Rec.onStoppingEventHandler onStopping = (sessionID, stopType, outputFile, recTime) => events.Add("stopping " + sessionID + " " + stopType + " " + outputFile + " " + recTime);
             Rec.onStoppedEventHandler onStopped = (sessionID, stopType, outputFile) => events.Add("stopped " + sessionID + " " + outputFile);
             Rec.onCompletedEventHandler onCompleted = (sessionID, mediaInfo) => { events.Add("completed " + sessionID); completed = mediaInfo; };
             AirPlayRec.onStart += onStart;
@@ -48,7 +48,7 @@ namespace Zenvitor.AirPlayer.Tests
                 Assert.Equal(new[]
                 {
                     "recording 1000", "recording 2000",
-                    "stopping " + id + " UserStopped out.mp4", "stopped " + id + " out.mp4", "completed " + id
+                    "stopping " + id + " UserStopped out.mp4 2000", "stopped " + id + " out.mp4", "completed " + id
                 }, events);
                 Assert.Equal("out.mp4", completed.FileName);
 
@@ -77,12 +77,18 @@ namespace Zenvitor.AirPlayer.Tests
             {
                 record.onNewRawFrame += (sender, framePtr, frameSize, imageSize, index) =>
                 {
-                    frames.Add(framePtr);
-                    threads.Add(Thread.CurrentThread.ManagedThreadId);
+                    lock (frames) { frames.Add(framePtr); threads.Add(Thread.CurrentThread.ManagedThreadId); }
+                    Thread.Sleep(100);
                     delivered.Signal();
                 };
                 Assert.Equal(0, record.AddFrameData(memory, new Size(1, 1), new Size(1, 1)));
 
+                // A restart while the first worker sleeps: the frame left from before is dropped,
+                // and only the new worker delivers.
+                record.Start();
+                Thread.Sleep(25);
+                record.AddFrameData(memory + 2, new Size(1, 1), new Size(1, 1));
+                record.Stop();
                 record.Start();
                 for (var i = 0; i < 3; i++)
                 {
