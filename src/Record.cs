@@ -32,10 +32,10 @@ namespace Zenvitor.AirPlayer
         public event IScreenshotStream.onNewRawFrameEventHandler onNewRawFrame = delegate { };
 
         private Queue<Bitmap> bmpQueue = new Queue<Bitmap>();
-        private object mutexObj = new object();
+        private object bmpMutexObj = new object();
 
         private Queue<FrameData> frameQueue = new Queue<FrameData>();
-        private object mutexObj2 = new object();
+        private object frameMutexObj = new object();
 
         private Stopwatch stopwatch = new Stopwatch();
         private readonly TimeSpan newFrameTimeSpan = new TimeSpan(0, 0, 0, 0, 20);
@@ -61,7 +61,7 @@ namespace Zenvitor.AirPlayer
             }
 
             ClearBitmaps();
-            lock (mutexObj2)
+            lock (frameMutexObj)
             {
                 frameQueue.Clear();
             }
@@ -69,7 +69,7 @@ namespace Zenvitor.AirPlayer
             stopwatch.Start();
             // The worker thread exits on its own within about 50 ms after Running goes false or a
             // newer worker replaces it.
-            procThd = new Thread(Proc2);
+            procThd = new Thread(ProcFrames);
             procThd.Start();
         }
 
@@ -100,7 +100,7 @@ namespace Zenvitor.AirPlayer
         {
             if (dataPtr != IntPtr.Zero && frameSize.Width > 0 && frameSize.Height > 0 && Running)
             {
-                lock (mutexObj2)
+                lock (frameMutexObj)
                 {
                     frameQueue.Enqueue(new FrameData
                     {
@@ -147,7 +147,7 @@ namespace Zenvitor.AirPlayer
             // A bitmap rejected here is not disposed by this method.
             if (bmp != null && Running)
             {
-                lock (mutexObj)
+                lock (bmpMutexObj)
                 {
                     bmpQueue.Enqueue(bmp);
                 }
@@ -159,7 +159,7 @@ namespace Zenvitor.AirPlayer
 
         private FrameData GetFrame()
         {
-            lock (mutexObj2)
+            lock (frameMutexObj)
             {
                 return frameQueue.Count > 0 ? frameQueue.Dequeue() : null;
             }
@@ -167,7 +167,7 @@ namespace Zenvitor.AirPlayer
 
         private Bitmap GetBitmap()
         {
-            lock (mutexObj)
+            lock (bmpMutexObj)
             {
                 return bmpQueue.Count > 0 ? bmpQueue.Dequeue() : null;
             }
@@ -175,7 +175,7 @@ namespace Zenvitor.AirPlayer
 
         private void ClearBitmaps()
         {
-            lock (mutexObj)
+            lock (bmpMutexObj)
             {
                 // Ownership of queued bitmaps stays with this class until a bitmap is dequeued, so
                 // anything left in the queue is disposed here.
@@ -190,7 +190,7 @@ namespace Zenvitor.AirPlayer
             }
         }
 
-        private void Proc()
+        private void ProcBitmaps()
         {
             while (Running)
             {
@@ -217,7 +217,7 @@ namespace Zenvitor.AirPlayer
             }
         }
 
-        private void Proc2()
+        private void ProcFrames()
         {
             while (Running && procThd == Thread.CurrentThread)
             {
